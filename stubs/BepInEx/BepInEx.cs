@@ -18,21 +18,24 @@ namespace BepInEx
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class BepInDependency(string guid, BepInDependency.DependencyFlags flags) : Attribute
+    public class BepInDependency : Attribute
     {
         public enum DependencyFlags
         {
             HardDependency = 1
         }
 
-        public string DependencyGUID { get; } = guid;
-        public DependencyFlags Flags { get; } = flags;
+        public BepInDependency(string guid, DependencyFlags flags)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class BepInIncompatibility(string guid) : Attribute
+    public class BepInIncompatibility : Attribute
     {
-        public string IncompatibilityGUID { get; } = guid;
+        public BepInIncompatibility(string guid)
+        {
+        }
     }
 
     public abstract class BaseUnityPlugin : MonoBehaviour
